@@ -26,7 +26,7 @@ namespace UnityEngine
             if (obj is not GameObject go || go.destroyed) return;
             go.SetActive(false);
             foreach (var b in go.components.OfType<MonoBehaviour>().Where(b => b.awoken)) b.Call("OnDestroy");
-            go.destroyed = true;
+            foreach (var c in go.components.Append<Object>(go)) c.destroyed = true;
             Host.objects.Remove(go);
         }
     }
