@@ -50,7 +50,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            var c = new T { gameObject = this, name = name };
+            var c = new T { gameObject = this };
             components.Add(c);
             if (activeSelf) (c as MonoBehaviour)?.Enable();
             return c;

@@ -28,7 +28,7 @@ public class JobTests
 
     static T Make<T>() where T : Component, new() => Obj(false).AddComponent<T>();
 
-    static T Text<T>(string text = "") where T : Component, new()
+    static T Add<T>(string text = "") where T : Component, new()
     {
         var t = Obj().AddComponent<T>();
         if (t is TMP_Text tmp) tmp.text = text;
@@ -109,10 +109,10 @@ public class JobTests
         var sb = Make<ScoreBoard>();
         sb.AddScoreEndlessObject = Obj();
         sb.AddScoreEndlessObject.AddComponent<AddScoreEndless>().score = score;
-        (sb.Pole, sb.YourScore, sb.ShowScore) = (Obj(), Text<TMP_Text>(), Text<TMP_Text>());
-        sb.NameInput = Text<TMP_InputField>();
-        sb.NameTexts = Enumerable.Range(0, 10).Select(i => Text<TMP_Text>("" + (char)('A' + i))).ToArray();
-        sb.ScoreTexts = Enumerable.Range(0, 10).Select(i => Text<TMP_Text>("" + (100 - 10 * i))).ToArray();
+        (sb.Pole, sb.YourScore, sb.ShowScore) = (Obj(), Add<TMP_Text>(), Add<TMP_Text>());
+        sb.NameInput = Add<TMP_InputField>();
+        sb.NameTexts = Enumerable.Range(0, 10).Select(i => Add<TMP_Text>("" + (char)('A' + i))).ToArray();
+        sb.ScoreTexts = Enumerable.Range(0, 10).Select(i => Add<TMP_Text>("" + (100 - 10 * i))).ToArray();
         sb.gameObject.SetActive(true);
         return sb;
     }
@@ -163,7 +163,7 @@ public class JobTests
     {
         PlayerPrefs.SetFloat("MusicVol", 1f);
         var vs = Make<VolumeSettings>();
-        (vs.sliderFx, vs.sliderMusic, vs.mixer) = (Text<Slider>(), Text<Slider>(), new AudioMixer());
+        (vs.sliderFx, vs.sliderMusic, vs.mixer) = (Add<Slider>(), Add<Slider>(), new AudioMixer());
         vs.gameObject.SetActive(true);
         Host.Run(0);
         Assert.Equal((0.5f, 1f), (vs.sliderFx.value, vs.sliderMusic.value));
