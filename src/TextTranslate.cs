@@ -14,8 +14,8 @@ public class TextTranslate : MonoBehaviour
         tmp = GetComponent<TMP_Text>();
         // Loaded on every enable, since a change made while disabled is not heard.
         LoadText();
-        // Added on each enable but removed only in OnDestroy, so re-enabling subscribes LoadText
-        // again.
+        // Removed first, so re-enabling does not subscribe LoadText a second time.
+        LanguageManager.OnLanguageChanged -= LoadText;
         LanguageManager.OnLanguageChanged += LoadText;
     }
 

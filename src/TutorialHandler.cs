@@ -30,6 +30,12 @@ public class TutorialHandler : MonoBehaviour
         }
     }
 
+    void OnDisable()
+    {
+        // Disabling stops the coroutine; cleared so the timer starts again on enable.
+        tutorialCoroutine = null;
+    }
+
     IEnumerator TutorialTimer()
     {
         yield return new WaitForSeconds(30f);

@@ -77,8 +77,11 @@ public class JobTests
         Assert.Equal(("Hrát", "Scene"), (playText.text, unknownText.text));
         Assert.Contains("Text ID nenalezen: nope", log.ToString());
 
+        unknown.gameObject.SetActive(false);
+        unknown.gameObject.SetActive(true);
         Language().onButtonClickEn();
         Assert.Equal("Play", playText.text);
+        Assert.Equal(4, log.ToString().Split("nope").Length);
 
         var assets = Application.streamingAssetsPath;
         Application.streamingAssetsPath = "missing";
@@ -224,6 +227,13 @@ public class JobTests
         Host.Run(29.9f);
         Assert.True(th.Tutorial.activeSelf);
         Host.Run(0.2f);
+        Assert.False(th.Tutorial.activeSelf);
+
+        th.Tutorial.SetActive(true);
+        Host.Run(0);
+        th.gameObject.SetActive(false);
+        th.gameObject.SetActive(true);
+        Host.Run(30.1f);
         Assert.False(th.Tutorial.activeSelf);
     }
 
